@@ -22,6 +22,7 @@ public class Movements : MonoBehaviour {
 	void Start()
 	{
 		m_collider = collider2D as BoxCollider2D;
+		Physics2D.gravity = new Vector2(Physics2D.gravity.x, -Mathf.Abs(Physics2D.gravity.y));
 	}
 	
 	// Update is called once per frame
