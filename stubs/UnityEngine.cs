@@ -113,7 +113,7 @@ public static class Physics2D
 
 	static Collider2D Find(Vector2 a, Vector2 b, int mask, Collider2D self) => Object.FindObjectsOfType<BoxCollider2D>().FirstOrDefault(box =>
 	{
-		Vector2 d = (Vector2)box.transform.position * 2f - a - b;
+		Vector2 d = box.transform.position * 2f - a - b;
 		return box != self && (mask >> box.gameObject.layer & 1) == 1 && Math.Abs(d.x) <= box.size.x + Math.Abs(b.x - a.x) && Math.Abs(d.y) <= box.size.y + Math.Abs(b.y - a.y);
 	});
 
